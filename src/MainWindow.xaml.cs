@@ -434,9 +434,9 @@ namespace LaserSettingSystem
         }
      
         /// <summary>
-        /// Test sequence: enable MO, send the power/frequency/pulse block, wait Ld_Dly
-        /// milliseconds, send the block again, then disable MO. The wait blocks the UI thread for
-        /// the whole delay. Any failed step returns at once, which can leave MO enabled.
+        /// Test sequence: enable MO (P18), enable BS (P19), wait Ld_Dly milliseconds, disable BS,
+        /// then disable MO. The wait blocks the UI thread for the whole delay. Any failed step
+        /// returns at once, which can leave MO or BS enabled.
         /// </summary>
         private void LaserOn_Test_Click(object sender, RoutedEventArgs e)
         {
@@ -466,7 +466,7 @@ namespace LaserSettingSystem
             times = 0;
             flag = true;
             recv = "";
-            sendData = GetOPSendData(10, true);
+            sendData = GetOPSendData(8, true);
             while (flag && (times < checkTimes))
             {
                 times++;
@@ -485,7 +485,7 @@ namespace LaserSettingSystem
             times = 0;
             flag = true;
             recv = "";
-            sendData = GetOPSendData(10, false);
+            sendData = GetOPSendData(8, false);
             while (flag && (times < checkTimes))
             {
                 times++;
