@@ -1941,8 +1941,8 @@ namespace LaserSettingSystem
         /// Checksum of a hex command string: the text is cut into four-digit groups, each group is
         /// read as a 16-bit value and all are summed. Worked example for "5aa5000200030054": 0x5AA5
         /// + 0x0002 + 0x0003 + 0x0054 = 23205 + 2 + 3 + 84 = 23294 = 0x5AFE, so "5AFE" is appended.
-        /// A trailing group shorter than four digits adds only its first digit. Sums above 0xFFFF
-        /// keep all their digits, so the result is then longer than four characters.
+        /// A trailing group shorter than four digits adds only its first digit. Only the low 16 bits
+        /// of the sum are kept, so the result is always four characters.
         /// </summary>
         public string CreateCheck(string Data)
         {
@@ -1956,7 +1956,7 @@ namespace LaserSettingSystem
             //余数判别
             if (DataLength * 4 < Data.Length) CheckSum = CheckSum + Convert.ToInt32("0x" + Data.Substring(DataLength * 4, 1), 16);
             //计算结果（转换成hex用于显示）
-            string Result = CheckSum.ToString("x").ToUpper();
+            string Result = (CheckSum & 0xFFFF).ToString("x").ToUpper();
             //不足4位前补0
             while (Result.Length < 4)
                 Result = "0" + Result;
