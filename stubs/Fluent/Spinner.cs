@@ -26,7 +26,7 @@ namespace Fluent
         }
 
         /// <summary>
-        /// Shows a new value, unless the text already reads as it (as "1." does not while "1" does).
+        /// Shows a new value, unless the text already reads as it, so typing "1." on the way to "1.5" is not undone.
         /// </summary>
         private static void OnValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
