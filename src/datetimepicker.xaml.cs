@@ -72,20 +72,21 @@ namespace LaserSettingSystem
         #endregion
         #region DropDownOpened and DropDownClosed
         /// <summary>
-        /// Combines the calendar's date with the three time fields. Setting the dependency property
-        /// refreshes the read-only combo text through its OneWay binding, shown as yyyy-MM-dd
-        /// HH:mm:ss.
+        /// Combines the calendar's date with the three time fields. A cleared calendar keeps the
+        /// stored date, and a typed time past its range carries over, so 75 minutes reads as one
+        /// hour and 15 minutes. Setting the dependency property refreshes the read-only combo text
+        /// through its OneWay binding, shown as yyyy-MM-dd HH:mm:ss.
         /// </summary>
         private void ComboBox_DropDownClosed(object sender, EventArgs e)
         {
             //UI -> Property 
             SelectedDateTime = new DateTime(
-                this.DatePickerObj.SelectedDate.Value.Year,
-                this.DatePickerObj.SelectedDate.Value.Month,
-                this.DatePickerObj.SelectedDate.Value.Day,
-                this.SelectedHour,
-                this.SelectedMinute,
-                this.SelectedSecond);
+                this.DatePickerObj.SelectedDate.GetValueOrDefault(SelectedDateTime).Year,
+                this.DatePickerObj.SelectedDate.GetValueOrDefault(SelectedDateTime).Month,
+                this.DatePickerObj.SelectedDate.GetValueOrDefault(SelectedDateTime).Day)
+                .AddHours(this.SelectedHour)
+                .AddMinutes(this.SelectedMinute)
+                .AddSeconds(this.SelectedSecond);
 
         }
         private void DateTimePickerComboBox_DropDownOpened(object sender, EventArgs e)
@@ -110,16 +111,19 @@ namespace LaserSettingSystem
             // Stepping changes only the text. The TwoWay binding with
             // UpdateSourceTrigger=PropertyChanged writes it back into the matching SelectedHour,
             // SelectedMinute or SelectedSecond, so "9" becomes "10" and the property becomes 10.
-            // Text that does not parse is left as it is.
+            // The field wraps at its range, so 59 (23 for hours) steps to 0 and 0 steps down to
+            // 59. Text that does not parse is left as it is.
+            int max = _currentTextBox == TextBox_Hours ? 24 : 60;
             if (Int32.TryParse(_currentTextBox.Text, out num))
-                _currentTextBox.Text = (++num).ToString();
+                _currentTextBox.Text = (++num % max).ToString();
 
         }
         private void BTN_DecrementTime_Click(object sender, RoutedEventArgs e)
         {
             int num;
+            int max = _currentTextBox == TextBox_Hours ? 24 : 60;
             if (Int32.TryParse(_currentTextBox.Text, out num))
-                _currentTextBox.Text = (--num).ToString();
+                _currentTextBox.Text = ((--num + max) % max).ToString();
         }
         #endregion
         #region public event PropertyChangedEventHandler PropertyChanged;
