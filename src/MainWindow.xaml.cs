@@ -523,11 +523,11 @@ namespace LaserSettingSystem
         {
             bool BOpenFlag = false;
             // The port must be configured before Open, because the name comes from the combo box
-            // at this moment.
-            ConfigurePort();
+            // at this moment. An empty name, when no port was found, is caught below.
             
             try
             {
+                ConfigurePort();
                 //打开串口
                 serialPort.Open();
 
