@@ -435,8 +435,9 @@ namespace LaserSettingSystem
      
         /// <summary>
         /// Test sequence: enable MO (P18), enable BS (P19), wait Ld_Dly milliseconds, disable BS,
-        /// then disable MO. The wait blocks the UI thread for the whole delay. Any failed step
-        /// returns at once, which can leave MO or BS enabled.
+        /// then disable MO. The wait blocks the UI thread for the whole delay. A failed BS write is
+        /// reported and the sequence goes on, so MO is still disabled; a failed MO write returns at
+        /// once.
         /// </summary>
         private void LaserOn_Test_Click(object sender, RoutedEventArgs e)
         {
@@ -477,7 +478,6 @@ namespace LaserSettingSystem
             if (times == checkTimes)
             {
                 Information("P19无效写入异常");
-                return;
             }
 
             Thread.Sleep(Convert.ToInt32(Ld_Dly.Value));
@@ -496,7 +496,6 @@ namespace LaserSettingSystem
             if (times == checkTimes)
             {
                 Information("P19无效写入异常");
-                return;
             }
 
             flag = true;
