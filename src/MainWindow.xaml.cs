@@ -40,6 +40,11 @@ namespace LaserSettingSystem
         private static int checkTimes = 5;//串口写入尝试次数
         private string MATCH_CODE = "";//项目识别码
         /// <summary>
+        /// Counts the transfers made by SerialPortRead, so that a wait can tell when a handler run
+        /// by DoEvents made one of its own.
+        /// </summary>
+        private int m_transferCount = 0;
+        /// <summary>
         /// Volatile because it is read from the timer tick while DragMove is running.
         /// </summary>
         volatile bool m_boolDragMove = true;
@@ -96,8 +101,9 @@ namespace LaserSettingSystem
                 dt.Day.ToString("00"), dt.Hour.ToString("00"), dt.Minute.ToString("00"), dt.Second.ToString("00"));
             timeDateTextBlock.Text = "示例光电科技集团     " + CurTime;
             // Device polling piggybacks on the one-second clock tick, and only after a connect has
-            // completed all reads. The 200 ms sleep runs on the UI thread.
-            if (serialPort.IsOpen && isReadComValueOK == true)
+            // completed all reads. The 200 ms sleep runs on the UI thread. A tick run by DoEvents
+            // inside a transfer skips the poll, which the next tick makes.
+            if (serialPort.IsOpen && isReadComValueOK == true && !Monitor.IsEntered(this))
             {
                 Thread.Sleep(200);
                 // Polling is skipped while the window is being dragged, so serial traffic does not
@@ -1792,9 +1798,11 @@ namespace LaserSettingSystem
         {
             // Every request and reply goes through here under one lock. Monitor locks are
             // re-entrant on the same thread, so a click handler run by DoEvents during a wait on
-            // the UI thread is not held back by this lock.
+            // the UI thread is not held back by this lock; the wait below then gives up its
+            // attempt.
             lock (this)
             {
+                int transfer = ++m_transferCount;
                 sendData = sendData.ToLower();
                 byte[] sendBuf = null;
                 string recv;
@@ -1875,6 +1883,11 @@ namespace LaserSettingSystem
                         Thread.Sleep(20);//通过测试发现代码镜像在开发板的内存里，而且实时的响应  所以需要这个延时
                         if (isDoevent == true)
                             DoEvents(); //实时更新用户的用户界面
+                        // A handler that made a transfer inside DoEvents has discarded this one's
+                        // buffers and may have read its reply, so this attempt fails and the
+                        // caller retries it.
+                        if (transfer != m_transferCount)
+                            return "";
 
                         dt1 = DateTime.Now;
                         if ((dt1 - dt2).TotalMilliseconds > 200)//超时解决发送给激光器的数据不能及时响应
