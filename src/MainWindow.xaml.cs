@@ -1895,8 +1895,8 @@ namespace LaserSettingSystem
                             return "";
                         }
 
-                        // Each pass replaces recv with only the bytes read in that pass; bytes
-                        // from earlier passes are not kept.
+                        // Each pass adds the bytes read in that pass to those of earlier passes,
+                        // so a reply that arrives in pieces is kept whole.
                         byte[] ReDatas = new byte[serialPort.BytesToRead];//创建byte数组 为读取的字节
                         serialPort.Read(ReDatas, 0, ReDatas.Length);//读取端口的值
                         StringBuilder sb = new StringBuilder();
@@ -1908,7 +1908,7 @@ namespace LaserSettingSystem
                             // into 17 parts.
                             sb.AppendFormat("{0:X2} ", ReDatas[i]);
                         }
-                        recv = sb.ToString();
+                        recv += sb.ToString();
                         sb.Clear();
                     }
                     return recv;
