@@ -1873,7 +1873,8 @@ namespace LaserSettingSystem
                 {
                     // dt2 is set once before the loop, so the 200 ms limit counts from the first
                     // poll. On timeout the method returns an empty string, and every caller treats
-                    // that as a failed attempt.
+                    // that as a failed attempt. So does a reply without the 5A A5 header, such as
+                    // an error frame, which a write would otherwise count as applied.
                     DateTime dt1 = DateTime.Now;
                     DateTime dt2 = DateTime.Now;
                     // The loop ends once at least six characters are held. Each byte is rendered
@@ -1911,7 +1912,7 @@ namespace LaserSettingSystem
                         recv += sb.ToString();
                         sb.Clear();
                     }
-                    return recv;
+                    return recv.StartsWith("5A A5") ? recv : "";
                 }
                 catch (Exception ex)
                 {
@@ -1982,7 +1983,7 @@ namespace LaserSettingSystem
 
         #region  闪存操作
         /// <summary>
-        /// Sends a single command frame and reports success once any reply of two or more bytes
+        /// Sends a single command frame and reports success once a reply with the 5A A5 header
         /// arrives.
         /// </summary>
         private void LockFlash_Click(object sender, RoutedEventArgs e)
