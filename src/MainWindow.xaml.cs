@@ -462,7 +462,7 @@ namespace LaserSettingSystem
                 if (recv.Length > 5) flag = false;
 
             }
-            if (times == checkTimes)
+            if (flag)
             {
                 Information("P18无效写入异常");
                 return;
@@ -481,7 +481,7 @@ namespace LaserSettingSystem
                 if (recv.Length > 5)
                     flag = false;
             }
-            if (times == checkTimes)
+            if (flag)
             {
                 Information("P19无效写入异常");
             }
@@ -499,7 +499,7 @@ namespace LaserSettingSystem
                 if (recv.Length > 5)
                     flag = false;
             }
-            if (times == checkTimes)
+            if (flag)
             {
                 Information("P19无效写入异常");
             }
@@ -516,7 +516,7 @@ namespace LaserSettingSystem
                     if (recv.Length > 5)
                         flag = false;
                 }
-                if (times == checkTimes)
+                if (flag)
                 {
                     Information("P18无效写入异常");
                     return;
@@ -613,7 +613,7 @@ namespace LaserSettingSystem
                     // one succeeded.
                     recv = SerialPortRead(sendData + CreateCheck(sendData));
                 }
-                 if(times>=checkTimes)
+                 if (flag)
                  {
                      Modify.IsEnabled = true;
                      Information("3个电流参考值写入异常");
@@ -634,7 +634,7 @@ namespace LaserSettingSystem
                     string recvv = SerialPortRead(sendData + CreateCheck(sendData));
                     if (recvv.Length > 5) flag = false;
                 }
-                if (times >= checkTimes)
+                if (flag)
                 {
                     Modify.IsEnabled = true;
                     Information("1,2级电流参数值写入异常");
@@ -655,7 +655,7 @@ namespace LaserSettingSystem
                     string recv11 = SerialPortRead(sendData + CreateCheck(sendData));
                     if (recv11.Length > 5) flag = false;
                 }
-                if (times >= checkTimes)
+                if (flag)
                 {
                     Modify.IsEnabled = true;
                     Information("3级电流参数值写入异常");
@@ -733,7 +733,7 @@ namespace LaserSettingSystem
                         if (recvRe.Length == 17 && cmdHead == "5AA5")
                             flag = false;
                     }
-                    if (times == checkTimes)
+                    if (flag)
                     {
                         if (serialPort.IsOpen)
                         {
@@ -779,7 +779,7 @@ namespace LaserSettingSystem
                         if (recvRe.Length == 43 && cmdHead == "5AA5")
                             flag = false;
                     }
-                    if (times == checkTimes)
+                    if (flag)
                     {
                         if (serialPort.IsOpen)
                         {
@@ -867,7 +867,7 @@ namespace LaserSettingSystem
                             flag = false;
                     }
 
-                    if (times == checkTimes)
+                    if (flag)
                     {
                         if (serialPort.IsOpen)
                         {
@@ -909,7 +909,7 @@ namespace LaserSettingSystem
                         if (recvRe.Length == 27 && cmdHead == "5AA5")
                             flag = false;
                     }
-                    if (times == checkTimes)
+                    if (flag)
                     {
                         if (serialPort.IsOpen)
                         {
@@ -961,7 +961,7 @@ namespace LaserSettingSystem
                             flag = false;
                     }
 
-                    if (times == checkTimes)
+                    if (flag)
                     {
                         if (serialPort.IsOpen)
                         {
@@ -1005,7 +1005,7 @@ namespace LaserSettingSystem
                             flag = false;
                     }
 
-                    if (times == checkTimes)
+                    if (flag)
                     {
                         if (serialPort.IsOpen)
                         {
@@ -1043,7 +1043,7 @@ namespace LaserSettingSystem
                         if (recvRe.Length == 13 && cmdHead == "5AA5")
                             flag = false;
                     }
-                    if (times == checkTimes)
+                    if (flag)
                     {
                         if (serialPort.IsOpen)
                         {
@@ -1092,7 +1092,7 @@ namespace LaserSettingSystem
                         if (recvRe.Length == 33 && cmdHead == "5AA5")
                             flag = false;
                     }
-                    if (times == checkTimes)
+                    if (flag)
                     {
                         if (serialPort.IsOpen)
                         {
@@ -1194,7 +1194,7 @@ namespace LaserSettingSystem
                             flag = false;
                     }
 
-                    if (times == checkTimes)
+                    if (flag)
                     {
                         if (serialPort.IsOpen)
                         {
@@ -1254,7 +1254,7 @@ namespace LaserSettingSystem
                             flag = false;
                     }
 
-                    if (times == checkTimes)
+                    if (flag)
                     {
                         if (serialPort.IsOpen)
                         {
@@ -1374,7 +1374,7 @@ namespace LaserSettingSystem
                             flag = false;
                     }
 
-                    if (times == checkTimes)
+                    if (flag)
                     {
                         MessageBox.Show("串口异常11！激光器是否开启，或者重新插拔电脑串口线");
                         if (serialPort.IsOpen)
@@ -1474,7 +1474,7 @@ namespace LaserSettingSystem
                         }
                     }
 
-                    if (times == checkTimes)
+                    if (flag)
                     {
                         if (serialPort.IsOpen)
                         {
@@ -2004,7 +2004,7 @@ namespace LaserSettingSystem
                 recv = SerialPortRead(sendData + CreateCheck(sendData));
                 if (recv.Length > 5) flag = false;
             }
-            if (times == checkTimes)
+            if (flag)
             {
                 LockFlash.IsEnabled = true;
 
@@ -2197,7 +2197,7 @@ namespace LaserSettingSystem
                     if (recv.Length > 5) flag = false;
 
                 }
-                if (times == checkTimes)
+                if (flag)
                 {
                     OutControl.IsEnabled = true;
                     Information("当前为内控模式写入异常");
@@ -2216,7 +2216,7 @@ namespace LaserSettingSystem
                     if (recv.Length > 5) flag = false;
 
                 }
-                if (times == checkTimes)
+                if (flag)
                 {
                     OutControl.IsEnabled = true;
                     Information("当前为外控模式写入异常");
@@ -2252,7 +2252,7 @@ namespace LaserSettingSystem
                 if (recv.Length > 5) flag = false;
 
             }
-            if (times == checkTimes)
+            if (flag)
             {
                 
                 Information("设置功率写入异常");
@@ -2278,7 +2278,7 @@ namespace LaserSettingSystem
                 recv = SerialPortRead(sendData + CreateCheck(sendData));
                 if (recv.Length > 5) flag = false;
             }
-            if (times == checkTimes)
+            if (flag)
             {
 
                 Information("Dimmer写入异常");
@@ -2308,7 +2308,7 @@ namespace LaserSettingSystem
                 if (recv.Length > 5) flag = false;
 
             }
-            if (times == checkTimes)
+            if (flag)
             {
                 
                 Information("设置周期写入异常");
@@ -2335,7 +2335,7 @@ namespace LaserSettingSystem
                 if (recv.Length > 5) flag = false;
 
             }
-            if (times == checkTimes)
+            if (flag)
             {
                 
                 Information("内控脉宽写入异常");
@@ -2367,7 +2367,7 @@ namespace LaserSettingSystem
                     if (recv.Length > 5) flag = false;
 
                 }
-                if (times == checkTimes)
+                if (flag)
                 {
                     Information("当前红光为关写入异常");
                     RedLight.IsEnabled = true;
@@ -2387,7 +2387,7 @@ namespace LaserSettingSystem
                     if (recv.Length > 5) flag = false;
 
                 }
-                if (times == checkTimes)
+                if (flag)
                 {
                     Information("当前红光为开写入异常");
                     RedLight.IsEnabled = true;
@@ -2424,7 +2424,7 @@ namespace LaserSettingSystem
                     if (recv.Length > 5) flag = false;
 
                 }
-                if (times == checkTimes)
+                if (flag)
                 {
                     PDOk.IsEnabled = true;
                     Information("当前PD无效写入异常");
@@ -2443,7 +2443,7 @@ namespace LaserSettingSystem
                     if (recv.Length > 5) flag = false;
 
                 }
-                if (times == checkTimes)
+                if (flag)
                 {
                     PDOk.IsEnabled = true;
                     Information("当前PD有效入异常");
@@ -2480,7 +2480,7 @@ namespace LaserSettingSystem
                 if (recv.Length > 5) flag = false;
 
             }
-            if (times == checkTimes)
+            if (flag)
             {
                 StopNow.IsEnabled = true;
                 Information("清除报警写1异常");
@@ -2495,7 +2495,7 @@ namespace LaserSettingSystem
                 recv = SerialPortRead(sendData + CreateCheck(sendData));
                 if (recv.Length > 5) flag = false;
             }
-            if (times == checkTimes)
+            if (flag)
             {
                 StopNow.IsEnabled = true;
                 Information("清除报警写0异常");
@@ -2530,7 +2530,7 @@ namespace LaserSettingSystem
                         if (recv.Length > 5) flag = false;
 
                     }
-                    if (times == checkTimes)
+                    if (flag)
                     {
                         Pin18OK.IsEnabled = true;
                         Information("P18无效写入异常");
@@ -2554,7 +2554,7 @@ namespace LaserSettingSystem
                         if (recv.Length > 5) flag = false;
 
                     }
-                    if (times == checkTimes)
+                    if (flag)
                     {
                         Pin18OK.IsEnabled = true;
                         Information("当前MO无效写入异常");
@@ -2591,7 +2591,7 @@ namespace LaserSettingSystem
                     if (recv.Length > 5) flag = false;
 
                 }
-                if (times == checkTimes)
+                if (flag)
                 {
                     Pin19OK.IsEnabled = true;
                     Information("传功率，频率，周期写入异常");
@@ -2609,7 +2609,7 @@ namespace LaserSettingSystem
                     if (recv.Length > 5) flag = false;
 
                 }
-                if (times == checkTimes)
+                if (flag)
                 {
                     Pin19OK.IsEnabled = true;
                     Information("P19无效写入异常");
@@ -2634,7 +2634,7 @@ namespace LaserSettingSystem
                         if (recv.Length > 5) flag = false;
 
                     }
-                    if (times == checkTimes)
+                    if (flag)
                     {
                         Pin19OK.IsEnabled = true;
                         Information("当前BS无效写入异常");
@@ -2673,7 +2673,7 @@ namespace LaserSettingSystem
                     if (recv.Length > 5) flag = false;
 
                 }
-                if (times == checkTimes)
+                if (flag)
                 {
                     Fxx.IsEnabled = true;
                     Information("非线性打开写入异常");
@@ -2696,7 +2696,7 @@ namespace LaserSettingSystem
                     if (recv.Length > 5) flag = false;
 
                 }
-                if (times == checkTimes)
+                if (flag)
                 {
                     Fxx.IsEnabled = true;
                     return;
@@ -2711,7 +2711,7 @@ namespace LaserSettingSystem
                     if (recv.Length > 5) flag = false;
 
                 }
-                if (times == checkTimes)
+                if (flag)
                 {
                     Fxx.IsEnabled = true;
                     Information("非线性关闭写入异常");
@@ -2745,7 +2745,7 @@ namespace LaserSettingSystem
                 if (recv.Length > 5) flag = false;
 
             }
-            if (times == checkTimes)
+            if (flag)
             {
                 CurSNbutton.IsEnabled = true;
 
@@ -2763,7 +2763,7 @@ namespace LaserSettingSystem
                 if (recv.Length > 5) flag = false;
 
             }
-            if (times == checkTimes)
+            if (flag)
             {
                 CurSNbutton.IsEnabled = true;
 
@@ -2794,7 +2794,7 @@ namespace LaserSettingSystem
                 if (recv.Length > 5) flag = false;
 
             }
-            if (times == checkTimes)
+            if (flag)
             {
                 CurTimebutton.IsEnabled = true;
 
