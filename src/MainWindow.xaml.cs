@@ -2736,8 +2736,14 @@ namespace LaserSettingSystem
             string recv = "";
 
             // SN and clock are written one after the other. The time write only happens if the SN
-            // write succeeded.
+            // write succeeded. An empty frame means GetSendData rejected the input and has shown
+            // why, so nothing is sent.
             sendData = GetSendData(4);
+            if (sendData.Length == 0)
+            {
+                CurSNbutton.IsEnabled = true;
+                return;
+            }
             while (flag && (times < checkTimes))
             {
                 times++;
@@ -2756,6 +2762,11 @@ namespace LaserSettingSystem
             sendData = "";
             times = 0;
             sendData = GetSendData(5);
+            if (sendData.Length == 0)
+            {
+                CurSNbutton.IsEnabled = true;
+                return;
+            }
             while (flag && (times < checkTimes))
             {
                 times++;
@@ -2787,6 +2798,11 @@ namespace LaserSettingSystem
             bool flag = true;
             string recv = "";
             sendData = GetSendData(5);
+            if (sendData.Length == 0)
+            {
+                CurTimebutton.IsEnabled = true;
+                return;
+            }
             while (flag && (times < checkTimes))
             {
                 times++;
