@@ -1223,12 +1223,13 @@ namespace LaserSettingSystem
                     currt = Convert.ToInt32(recvRe[16] + recvRe[17], 16);
 
                     // Temperature is the position in temp, starting at 1. The index advances while
-                    // the reading is below the entry, above 630 and not at the end of the table.
-                    // Example: a reading of 2200 passes 2244 and 2217 and stops at 2190, showing
-                    // "3度". Readings at or above 2244, or at or below 630, show "1度".
+                    // the reading is below the entry and not at the end of the table. Example: a
+                    // reading of 2200 passes 2244 and 2217 and stops at 2190, showing "3度".
+                    // Readings at or above 2244 show "1度", and readings below 654, a hot device,
+                    // show the end of the table, "65度".
                     int value_temp = 1;
 
-                    while (value_temp < temp.Length - 1 && currt < temp[value_temp] && currt > 630)
+                    while (value_temp < temp.Length - 1 && currt < temp[value_temp])
                     {
                         value_temp++;
                     }
