@@ -364,12 +364,23 @@ namespace LaserSettingSystem
         }
 
         /// <summary>
-        /// Shows the extra LD1 rows and renames them for known model codes only. Visibility set
-        /// here is never turned back, and any other code leaves the rows collapsed.
+        /// Shows the extra LD1 rows and renames them for known model codes only. Each call first
+        /// returns the rows, the LD2 tab and the title to the window's defaults, so nothing from an
+        /// earlier model stays, and any other code leaves the rows collapsed.
         /// </summary>
         private void ui_config()
         {
             match_code_val.Text = MATCH_CODE;
+            Ld1_5NS_text.Visibility = Visibility.Collapsed;
+            Ld1_10NS_text.Visibility = Visibility.Collapsed;
+            Ld1_20NS_text.Visibility = Visibility.Collapsed;
+            Ld1_30NS_text.Visibility = Visibility.Collapsed;
+            Ld1_5NS_curr.Visibility = Visibility.Collapsed;
+            Ld1_10NS_curr.Visibility = Visibility.Collapsed;
+            Ld1_20NS_curr.Visibility = Visibility.Collapsed;
+            Ld1_30NS_curr.Visibility = Visibility.Collapsed;
+            Tab1_2.Visibility = Visibility.Visible;
+            textBlockHotelName.Text = "测试软件";
 
             if (MATCH_CODE == "010A")
             {
