@@ -380,7 +380,7 @@ namespace LaserSettingSystem
             Ld1_20NS_curr.Visibility = Visibility.Collapsed;
             Ld1_30NS_curr.Visibility = Visibility.Collapsed;
             Tab1_2.Visibility = Visibility.Visible;
-            textBlockHotelName.Text = "测试软件";
+            textBlockTitle.Text = "测试软件";
 
             if (MATCH_CODE == "010A")
             {
@@ -391,7 +391,7 @@ namespace LaserSettingSystem
 
                 Ld1_5NS_text.Text = "工作电流-65k";
                 Ld1_10NS_text.Text = "工作电流-160k"; 
-                textBlockHotelName.Text = "TQ100W_测试软件";
+                textBlockTitle.Text = "TQ100W_测试软件";
             }
             else if (MATCH_CODE == "0114" )
             {
@@ -410,7 +410,7 @@ namespace LaserSettingSystem
                 Ld1_10NS_text.Text = "工作电流-160k"; 
                 Ld1_20NS_text.Text = "工作电流-180k"; 
                 Ld1_30NS_text.Text = "工作电流-200k"; 
-                textBlockHotelName.Text = "TQ200W_测试软件";
+                textBlockTitle.Text = "TQ200W_测试软件";
             }
             else if (MATCH_CODE == "1114")
             {
@@ -423,7 +423,7 @@ namespace LaserSettingSystem
 
                 Ld1_5NS_text.Text = "工作电流-40k";
                 Ld1_10NS_text.Text = "工作电流-160k"; 
-                textBlockHotelName.Text = "TQ200W_5MJ_测试软件";
+                textBlockTitle.Text = "TQ200W_5MJ_测试软件";
 
             }
             else if (MATCH_CODE == "0118")
@@ -444,7 +444,7 @@ namespace LaserSettingSystem
                 Ld1_5NS_curr.Visibility = Visibility.Visible;
                 Ld1_10NS_curr.Visibility = Visibility.Visible;
                 Ld1_20NS_curr.Visibility = Visibility.Visible;
-                textBlockHotelName.Text = "TQ240W_测试软件";
+                textBlockTitle.Text = "TQ240W_测试软件";
 
             }
 
