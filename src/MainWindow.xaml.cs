@@ -642,8 +642,8 @@ namespace LaserSettingSystem
                 while (flag && (times < checkTimes))
                 {
                     times++;
-                    string recvv = SerialPortRead(sendData + CreateCheck(sendData));
-                    if (recvv.Length > 5) flag = false;
+                    recv = SerialPortRead(sendData + CreateCheck(sendData));
+                    if (recv.Length > 5) flag = false;
                 }
                 if (flag)
                 {
@@ -663,8 +663,8 @@ namespace LaserSettingSystem
                 while (flag && (times < checkTimes))
                 {
                     times++;
-                    string recv11 = SerialPortRead(sendData + CreateCheck(sendData));
-                    if (recv11.Length > 5) flag = false;
+                    recv = SerialPortRead(sendData + CreateCheck(sendData));
+                    if (recv.Length > 5) flag = false;
                 }
                 if (flag)
                 {
