@@ -987,18 +987,18 @@ namespace LaserSettingSystem
                         Information("串口异常5");
                         return false;
                     }
-                    string CurrSN = "";
+                    string timeText = "";
                     // Year is a two-byte word, then month, day, hour and minute are single bytes,
                     // then seconds is a two-byte word. This mirrors the layout written in
                     // GetSendData type 5.
-                    int len = Convert.ToInt32(recvRe[8] + recvRe[9], 16);
-                    CurrSN = len.ToString()+"/";
-                    CurrSN += Convert.ToInt16(recvRe[10], 16).ToString()+"/";
-                    CurrSN +=Convert.ToInt16(recvRe[11], 16).ToString()+" ";
-                    CurrSN += Convert.ToInt16(recvRe[12], 16).ToString() + ":";
-                    CurrSN += Convert.ToInt16(recvRe[13], 16).ToString() + ":";
-                    CurrSN += (Convert.ToInt32(recvRe[14] + recvRe[15], 16).ToString());
-                    CurTime.Text = CurrSN;
+                    int year = Convert.ToInt32(recvRe[8] + recvRe[9], 16);
+                    timeText = year.ToString()+"/";
+                    timeText += Convert.ToInt16(recvRe[10], 16).ToString()+"/";
+                    timeText +=Convert.ToInt16(recvRe[11], 16).ToString()+" ";
+                    timeText += Convert.ToInt16(recvRe[12], 16).ToString() + ":";
+                    timeText += Convert.ToInt16(recvRe[13], 16).ToString() + ":";
+                    timeText += (Convert.ToInt32(recvRe[14] + recvRe[15], 16).ToString());
+                    CurTime.Text = timeText;
 
                 }
                 if (type == 6)//读取软件版本号
@@ -1077,8 +1077,8 @@ namespace LaserSettingSystem
                     // Low byte times 10 is the displayed power. Example: 0x14 = 20 gives 200, so
                     // "TQ_200W" when the low nibble of the high byte is 1. Any other nibble leaves
                     // EquipmentType unchanged.
-                    int len = Convert.ToInt16((recvRe[9]),16)*10;
-                    valueString = Convert.ToString(len);
+                    int power = Convert.ToInt16((recvRe[9]),16)*10;
+                    valueString = Convert.ToString(power);
 
 
                         int leibie = Convert.ToInt16((recvRe[8]), 16);
