@@ -1033,7 +1033,7 @@ namespace LaserSettingSystem
                     }
                     // The version word is shown as four hex digits. Example: 0x0102 shows as
                     // "V0102".
-                    string value = string.Format("{0:X}", (long)(Convert.ToInt32(recvRe[8] + recvRe[9], 16)));
+                    string value = string.Format("{0:X}", Convert.ToInt32(recvRe[8] + recvRe[9], 16));
                     value = value.PadLeft(4, '0');
                     MCUVersion.Text = "V" + value;
                 }
@@ -1290,13 +1290,12 @@ namespace LaserSettingSystem
                     recV = recvRe[18] + recvRe[19];
                     CurPulse.Text = (Convert.ToInt32(recV, 16)).ToString() + "(ns)";
                     recV = recvRe[20] + recvRe[21];
-                    int fre = Convert.ToInt32(recV, 16);
-                    double fff = Convert.ToDouble(fre);
+                    int period = Convert.ToInt32(recV, 16);
                     // A zero period word leaves the old frequency text in place instead of
                     // dividing by zero. Example: a word of 500 gives 1000000 / (500 × 20) = 100.0
                     // KHz.
-                    if (fff != 0)
-                        Curfrequency.Text = (string.Format("{0:N1}", ((1000000.0) / (fff * 20.0)))) + "(KHz)";
+                    if (period != 0)
+                        Curfrequency.Text = (string.Format("{0:N1}", ((1000000.0) / (period * 20.0)))) + "(KHz)";
                     recV = recvRe[22] + recvRe[23];
                     // The power byte is a fraction of 255. Example: 255 shows "100%" and 128 shows
                     // "50.196%".
