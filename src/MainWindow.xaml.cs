@@ -1286,7 +1286,7 @@ namespace LaserSettingSystem
 
                     string recV = recvRe[8] + recvRe[9];
                     CPLDValue.Text = recV;
-                    int value11 = Convert.ToInt16(CPLDValue.Text, 16);
+                    int cpldStatus = Convert.ToInt16(CPLDValue.Text, 16);
                     recV = recvRe[18] + recvRe[19];
                     CurPulse.Text = (Convert.ToInt32(recV, 16)).ToString() + "(ns)";
                     recV = recvRe[20] + recvRe[21];
@@ -1301,7 +1301,7 @@ namespace LaserSettingSystem
                     // "50.196%".
                     CurPower.Text = (Math.Round((Convert.ToInt32(recV, 16) / 255.0) * (100.0), 3)).ToString() + "%";
 
-                    if ((value11 & 0x0010) == 0x0010)//红灯PD1
+                    if ((cpldStatus & 0x0010) == 0x0010)//红灯PD1
                     {
                         Led_pd1.Fill = System.Windows.Media.Brushes.Red;
                     }
@@ -1310,7 +1310,7 @@ namespace LaserSettingSystem
                         Led_pd1.Fill = System.Windows.Media.Brushes.Gray;
                     }
 
-                    if ((value11 & 0x0020) == 0x0020)//红灯PD2
+                    if ((cpldStatus & 0x0020) == 0x0020)//红灯PD2
                     {
                         Led_pd2.Fill = System.Windows.Media.Brushes.Red;
                     }
@@ -1319,7 +1319,7 @@ namespace LaserSettingSystem
                         Led_pd2.Fill = System.Windows.Media.Brushes.Gray;
                     }
 
-                    if ((value11 & 0x0040) == 0x0040)//红灯TP1
+                    if ((cpldStatus & 0x0040) == 0x0040)//红灯TP1
                     {
                         Led_tp1.Fill = System.Windows.Media.Brushes.Red;
                     }
@@ -1328,7 +1328,7 @@ namespace LaserSettingSystem
                         Led_tp1.Fill = System.Windows.Media.Brushes.Gray;
                     }
 
-                    if ((value11 & 0x0080) == 0x0080)//红灯TP2
+                    if ((cpldStatus & 0x0080) == 0x0080)//红灯TP2
                     {
                         Led_tp2.Fill = System.Windows.Media.Brushes.Red;
                     }
@@ -1339,7 +1339,7 @@ namespace LaserSettingSystem
 
 
 
-                    if ((value11 & 0x0200) == 0x0200)//红灯
+                    if ((cpldStatus & 0x0200) == 0x0200)//红灯
                     {
                         Led_red_light.Fill = System.Windows.Media.Brushes.Red;
                     }
@@ -1349,7 +1349,7 @@ namespace LaserSettingSystem
                     }
 
 
-                    if ((value11 & 0x1000) == 0x1000)//红灯P18
+                    if ((cpldStatus & 0x1000) == 0x1000)//红灯P18
                     {
                         Led_mo.Fill = System.Windows.Media.Brushes.Red;
                     }
@@ -1358,7 +1358,7 @@ namespace LaserSettingSystem
                         Led_mo.Fill = System.Windows.Media.Brushes.Gray;
                     }
 
-                    if ((value11 & 0x2000) == 0x2000)//红灯P19
+                    if ((cpldStatus & 0x2000) == 0x2000)//红灯P19
                     {
                         Led_bo.Fill = System.Windows.Media.Brushes.Red;
                     }
@@ -1404,8 +1404,8 @@ namespace LaserSettingSystem
                     recvRe = recv.Split(' ');
                     MCUValue.Text = (recvRe[8] + recvRe[9]);
 
-                    int value1 = Convert.ToInt16(MCUValue.Text, 16);
-                    if ((value1 & 0x0004) == 0x0004)
+                    int mcuStatus = Convert.ToInt16(MCUValue.Text, 16);
+                    if ((mcuStatus & 0x0004) == 0x0004)
                     {
                         Led_mcu_config.Fill = System.Windows.Media.Brushes.Red;
                     }
@@ -1414,7 +1414,7 @@ namespace LaserSettingSystem
                         Led_mcu_config.Fill = System.Windows.Media.Brushes.Gray;
                     }
 
-                    if ((value1 & 0x0008) == 0x0008)//CPLD
+                    if ((mcuStatus & 0x0008) == 0x0008)//CPLD
                     {
                         Led_cpld_config.Fill = System.Windows.Media.Brushes.Red;
                     }
@@ -1422,7 +1422,7 @@ namespace LaserSettingSystem
                     {
                         Led_cpld_config.Fill = System.Windows.Media.Brushes.Gray;
                     }
-                    if ((value1 & 0x0010) == 0x0010)
+                    if ((mcuStatus & 0x0010) == 0x0010)
                     {
                         Led_rtc.Fill = System.Windows.Media.Brushes.Red;
                     }
@@ -1430,7 +1430,7 @@ namespace LaserSettingSystem
                     {
                         Led_rtc.Fill = System.Windows.Media.Brushes.Gray;
                     }
-                    if ((value1 & 0x0020) == 0x0020)
+                    if ((mcuStatus & 0x0020) == 0x0020)
                     {
                         Led_cs.Fill = System.Windows.Media.Brushes.Red;
                     }
@@ -1438,7 +1438,7 @@ namespace LaserSettingSystem
                     {
                         Led_cs.Fill = System.Windows.Media.Brushes.Gray;
                     }
-                    if ((value1 & 0x0040) == 0x0040)
+                    if ((mcuStatus & 0x0040) == 0x0040)
                     {
                         Led_dl.Fill = System.Windows.Media.Brushes.Red;
                     }
@@ -1448,7 +1448,7 @@ namespace LaserSettingSystem
                     }
 
                     // Any bit in 0x0F00 lights the LD voltage lamp.
-                    if ((value1 & 0x0F00) != 0x0)
+                    if ((mcuStatus & 0x0F00) != 0x0)
                     {
                         Ld_vol.Fill = System.Windows.Media.Brushes.Red;
                     }
