@@ -1401,7 +1401,6 @@ namespace LaserSettingSystem
                         Information("串口异常11");
                         return false;
                     }
-                    recvRe = recv.Split(' ');
                     MCUValue.Text = (recvRe[8] + recvRe[9]);
 
                     int mcuStatus = Convert.ToInt16(MCUValue.Text, 16);
