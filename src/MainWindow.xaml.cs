@@ -1750,14 +1750,14 @@ namespace LaserSettingSystem
             try
             {
 
-                int It = sendBuf.Length / 1000;//通过传送的长度除以1000 用于保证byte对象
-                for (int i = 0; i < It; i++)
+                int times = sendBuf.Length / 1000;//通过传送的长度除以1000 用于保证byte对象
+                for (int i = 0; i < times; i++)
                 {
                     serialPort.Write(sendBuf, i * 1000, 1000);//一次发送1000字节
                 }
                 if (sendBuf.Length % 1000 != 0)//i sendbuf是byte数组
                 {
-                    serialPort.Write(sendBuf, It * 1000, sendBuf.Length % 1000);//发送剩余字节
+                    serialPort.Write(sendBuf, times * 1000, sendBuf.Length % 1000);//发送剩余字节
                 }
 
             }
