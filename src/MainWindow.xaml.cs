@@ -574,7 +574,7 @@ namespace LaserSettingSystem
 
         private bool ClosePort()
         {
-            bool BOpenFlag = false;
+            bool BCloseFlag = false;
             try
             {
                 // CloseRedlightStopNowPD only returns true, so this step sends nothing.
@@ -588,13 +588,13 @@ namespace LaserSettingSystem
 
                 Information(string.Format("成功关闭端口{0}。", serialPort.PortName));
 
-                BOpenFlag = true;
+                BCloseFlag = true;
             }
             catch (Exception ex)
             {
                 Alert(ex.Message);
             }
-            return BOpenFlag;
+            return BCloseFlag;
         }
 
         private void Modify_Click(object sender, RoutedEventArgs e)
